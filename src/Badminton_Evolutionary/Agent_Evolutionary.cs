@@ -66,6 +66,7 @@ namespace Badminton_Evolutionary
         /// </summary>
         public override void OnEpisodeBegin()
         {
+            old_dist = float.PositiveInfinity;
             racket.Initialize();
             shuttleBehavior.Initialize();
             shuttleLauncher.ShootShuttle(shuttleBehavior);
@@ -139,8 +140,8 @@ namespace Badminton_Evolutionary
                     AddReward(-0.0005f);
                 }
             }
-            // old_dist starts at infinity, so the first step after load counts as approaching. It
-            // is not reset at episode start.
+            // old_dist is reset to infinity at episode start, so the first step of each episode
+            // counts as approaching.
             old_dist = dist;
         }
 

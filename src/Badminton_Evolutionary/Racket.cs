@@ -39,6 +39,8 @@ namespace Badminton_Evolutionary
             if (other.CompareTag("Shuttle") && !Hit)
             {
                 Debug.Log("hit");
+                hitVelocity = Vector3.ClampMagnitude(rigid.velocity * powerMultiplier, maxPower);
+                other.GetComponent<ShuttleBehavior>().ShootOnStart(hitVelocity);
                 OnHit.Invoke(hitVelocity);
                 Hit = true;
             }

@@ -37,6 +37,7 @@ namespace Badminton_Evolutionary
 
         public void ShootOnStart(Vector3 startVelocity)
         {
+            FlyTime = 0;
             rigid.velocity = startVelocity;
             InitialSpeed = startVelocity.magnitude;
         }

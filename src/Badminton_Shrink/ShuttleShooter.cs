@@ -4,7 +4,7 @@ namespace Badminton_Shrink
 {
     public class ShuttleShooter : MonoBehaviour
     {
-        [SerializeField] private ShuttleManager shuttle;
+        [SerializeField] private Badminton_Evolutionary.ShuttleBehavior shuttle;
 
         //shoot random
         private const float max_z_max_range = 5.5f;
