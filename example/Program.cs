@@ -9,6 +9,7 @@ namespace Example
         static readonly Dictionary<string, Action<Options>> scenes = new Dictionary<string, Action<Options>>
         {
             ["shrink"] = ShrinkScene.Run,
+            ["evolutionary"] = EvolutionaryScene.Run,
         };
 
         public static int Main(string[] args)

@@ -20,6 +20,8 @@ namespace Unity.MLAgents
         public Func<float[], float[]> policy;
         public int CompletedEpisodes { get; private set; }
         public int StepCount { get; private set; }
+        // The cumulative reward of the episode that ended last, for the host to report.
+        public float LastEpisodeReward { get; private set; }
 
         public virtual void Initialize()
         {
@@ -59,6 +61,7 @@ namespace Unity.MLAgents
         /// </summary>
         public void EndEpisode()
         {
+            LastEpisodeReward = cumulativeReward;
             cumulativeReward = 0f;
             CompletedEpisodes++;
             StepCount = 0;
