@@ -10,6 +10,7 @@ namespace Example
         {
             ["shrink"] = ShrinkScene.Run,
             ["evolutionary"] = EvolutionaryScene.Run,
+            ["rover"] = RoverScene.Run,
         };
 
         public static int Main(string[] args)
