@@ -11,6 +11,7 @@ namespace Example
             ["shrink"] = ShrinkScene.Run,
             ["evolutionary"] = EvolutionaryScene.Run,
             ["rover"] = RoverScene.Run,
+            ["rally"] = RallyScene.Run,
         };
 
         public static int Main(string[] args)
