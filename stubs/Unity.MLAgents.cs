@@ -122,8 +122,6 @@ namespace Unity.MLAgents.Actuators
             Array = array;
         }
 
-        public int Length => Array.Length;
-
         public T this[int index]
         {
             get => Array[index];

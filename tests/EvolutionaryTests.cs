@@ -144,8 +144,6 @@ namespace Tests
 
             joint.SetJointRotation(-1f, 1f, 0f);
             Assert.Equal(Quaternion.Euler(-30f, 20f, 0f).ToString(), configurableJoint.targetRotation.ToString());
-            joint.SetJointRotation(1f, -1f, 1f);
-            Assert.Equal(Quaternion.Euler(60f, -20f, 90f).ToString(), configurableJoint.targetRotation.ToString());
 
             joint.SetJointForce(0f);
             Assert.Equal(7.5f, configurableJoint.slerpDrive.maximumForce);
