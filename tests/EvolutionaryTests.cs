@@ -58,10 +58,16 @@ namespace Tests
         public void EachFlightSlowsDownAndTheCourtKeepsItsLanding()
         {
             var shuttle = Scene().shuttle;
-            for (int flight = 0; flight < 2; flight++)
+            // The second flight renders two frames per fixed step, and slows down just as much.
+            for (int frames = 1; frames <= 2; frames++)
             {
                 shuttle.ShootOnStart(new Vector3(0f, 10f, -10f));
-                shuttle.gameObject.SendMessage("Update");
+                Time.deltaTime = 0.02f / frames;
+                for (int i = 0; i < frames; i++)
+                {
+                    shuttle.gameObject.SendMessage("Update");
+                }
+                Time.deltaTime = 0.02f;
                 Assert.Equal(shuttle.GetSpeed(0.02f, 14.142136f), shuttle.Rigid.velocity.magnitude, 3);
                 for (int i = 0; i < 40; i++)
                 {

@@ -131,7 +131,7 @@ namespace Badminton_Evolutionary
             {
                 // A small bonus applies only when the agent moves and closes on the shuttle before
                 // hitting it. Standing still or moving away costs half as much.
-                if (actionSegment[2] + actionSegment[3] != 0 && dist < old_dist)
+                if ((actionSegment[2] != 0 || actionSegment[3] != 0) && dist < old_dist)
                 {
                     AddReward(0.001f);
                 }

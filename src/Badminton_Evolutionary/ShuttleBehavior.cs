@@ -62,9 +62,7 @@ namespace Badminton_Evolutionary
         // Update is called once per frame
         void Update()
         {
-            // Fixed delta is added every rendered frame, so FlyTime tracks frame count rather than
-            // real time.
-            FlyTime += Time.fixedDeltaTime;
+            FlyTime += Time.deltaTime;
 
             if (FlyTime < slowTime)
             {
