@@ -73,8 +73,8 @@ namespace Badminton_Shrink
             }
             else
             {
-                Vector3 startVelocity1 = new Vector3(0f, velY, velZ) * multiplier;
-                shuttle.ShootOnStart(startVelocity1);
+                startVelocity = new Vector3(0f, velY, velZ) * multiplier;
+                shuttle.ShootOnStart(startVelocity);
             }
         }
 
@@ -98,10 +98,10 @@ namespace Badminton_Shrink
             }
 
             float phi = 50;
-            int randomVel = 4;
+            int speed = 4;
 
-            var velY = randomVel * Mathf.Sin(phi * Mathf.Deg2Rad);
-            var velZ = randomVel * Mathf.Cos(phi * Mathf.Deg2Rad);
+            var velY = speed * Mathf.Sin(phi * Mathf.Deg2Rad);
+            var velZ = speed * Mathf.Cos(phi * Mathf.Deg2Rad);
 
             Vector3 startVelocity;
 
@@ -112,8 +112,8 @@ namespace Badminton_Shrink
             }
             else
             {
-                Vector3 startVelocity1 = new Vector3(0f, velY, velZ) * multiplier;
-                shuttle.ShootOnStart(startVelocity1);
+                startVelocity = new Vector3(0f, velY, velZ) * multiplier;
+                shuttle.ShootOnStart(startVelocity);
             }
         }
     }
