@@ -51,8 +51,8 @@ namespace Badminton_Evolutionary
 
             // The sideways angle band shifts with x: x = -3 gives -30..30 degrees, x = 3 gives
             // 0..0, so side serves are angled back toward the centre line.
-            float tmp = Mathf.Lerp(30f, 0, Mathf.InverseLerp(-3f, 3f, xPosition));
-            float angleTheta = UnityEngine.Random.Range(Mathf.Lerp(-30f, 0f, Mathf.InverseLerp(-3f, 3f, xPosition)), tmp);
+            float maxAngleTheta = Mathf.Lerp(30f, 0, Mathf.InverseLerp(-3f, 3f, xPosition));
+            float angleTheta = UnityEngine.Random.Range(Mathf.Lerp(-30f, 0f, Mathf.InverseLerp(-3f, 3f, xPosition)), maxAngleTheta);
 
             float z_max_range = Mathf.Lerp(max_z_min_range, max_z_max_range, zLerp);
             float randomVel = UnityEngine.Random.Range(Mathf.Lerp(min_z_min_range, min_z_max_range, zLerp), z_max_range);
@@ -63,8 +63,8 @@ namespace Badminton_Evolutionary
             var velZ = randomVel * Mathf.Cos(phi * Mathf.Deg2Rad);
 
             // The x component is velZ·tan(theta), so horizontal speed grows with theta while the
-            // forward part stays velZ. It is then scaled by 5, the same as multiplier.
-            Vector3 startVelocity = new Vector3(velZ * Mathf.Tan(angleTheta * Mathf.Deg2Rad), velY, -velZ) * 5f;
+            // forward part stays velZ. It is then scaled by multiplier.
+            Vector3 startVelocity = new Vector3(velZ * Mathf.Tan(angleTheta * Mathf.Deg2Rad), velY, -velZ) * multiplier;
             shuttle.ShootOnStart(startVelocity);
         }
 
