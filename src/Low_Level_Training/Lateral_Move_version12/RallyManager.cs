@@ -17,7 +17,7 @@ namespace Low_Level_Training.Lateral_Move_version12
         [SerializeField] Racket racket2;
         [SerializeField] float runTimeScale;
         float rallyLength = 0;
-        int episodeLength = 0;
+        int episodeCount = 0;
         // Start is called before the first frame update
         void Start()
         {
@@ -44,7 +44,7 @@ namespace Low_Level_Training.Lateral_Move_version12
                 agent2.AddReward(rallyLength);
 
                 // The count starts at 0, so this logs on rallies 0, 10, 20 and so on.
-                if (episodeLength % 10 == 0)
+                if (episodeCount % 10 == 0)
                 {
                     Debug.Log(string.Format("RallyLength : {0}", rallyLength));
                 }
@@ -63,7 +63,7 @@ namespace Low_Level_Training.Lateral_Move_version12
                 rallyLength = 0;
                 // Only agent1 is asked to place the next shuttle.
                 agent1.InitializeShuttleWithRandomPosition();
-                episodeLength++;
+                episodeCount++;
             }
         }
     }
